@@ -298,11 +298,11 @@ namespace WallParse.DatabaseObjects
                 string[] split = strToParse.Split(new char[] { ' ', '\t' });
 
                 ParseState pstate = ParseState.Type;
-                // A line not starting with "permit" has the interface and type at tokens 1 and 2,
-                // so the walk begins at the type token.
+                // A line not starting with "permit" or "deny" has the interface and type at tokens
+                // 1 and 2, so the walk begins at the type token.
                 int startIndex = 2;
 
-                if (split[0] == "permit")
+                if (split[0] == "permit" || split[0] == "deny")
                 {
                     startIndex = 0;
                     pstate = ParseState.Action;
