@@ -142,25 +142,26 @@ namespace DataAccess
         /// </summary>
         void readObjectLine(FWObject fwObject, string[] split)
         {
-            FWObject fwChild = new FWObject();
             if (split[0] == "host")
             {
                 fwObject.strIP = split[1];
                 return;
             }
-            else if (split[0] == "subnet" && split.Length > 2)
+            if (split[0] == "subnet" && split.Length > 2)
             {
                 fwObject.strIP = split[1];
                 fwObject.strMask = split[2];
                 return;
             }
-            else if (split[0] == "range" && split.Length > 2)
+            if (split[0] == "range" && split.Length > 2)
             {
                 fwObject.strIPRangeStart = split[1];
                 fwObject.strIPRangeEnd = split[2];
                 return;
             }
-            else if ((split[0] == "network-object" && split[1] == "object") || split[0] == "group-object")
+
+            FWObject fwChild = new FWObject();
+            if ((split[0] == "network-object" && split[1] == "object") || split[0] == "group-object")
             {
                 fwChild = getAllObjectsByName(ACLRule.STR_ADDER + split[split.Length - 1]).FirstOrDefault();
             }
