@@ -362,6 +362,7 @@ namespace WallParse.DatabaseObjects
                         string adder = "";
                         bool bSourceIsObject = false;
                         bool isAnySource = false;
+                        bool bSourceIsHost = false;
                         if (isObject(split[i]))
                         {
                             bSourceIsObject = true;
@@ -370,6 +371,7 @@ namespace WallParse.DatabaseObjects
                         }
                         else if (split[i] == "host")
                         {
+                            bSourceIsHost = true;
                             i++;
                         }
                         
@@ -380,20 +382,20 @@ namespace WallParse.DatabaseObjects
                         pstate = ParseState.Destination;
 
 
-                        // A following eq, gt or lt means a source port; the operator is skipped
-                        // and only the value is kept.
-                        if ((split.Length > i + 1) && (isOperator(split[i + 1])))
-                        {
-                            i++;
-                            pstate = ParseState.SourcePort;
-                        }
-                        else if ((!bSourceIsObject) && (split.Length > i + 1))
+                        if ((!bSourceIsObject) && (!bSourceIsHost) && (split.Length > i + 1))
                         {
                             if ((!isAnySource) && (isIP(split[i + 1])))
                             {
                                 i++;
                                 strSource = strSource + "/" + split[i];
                             }
+                        }
+                        // A following eq, gt or lt means a source port; the operator is skipped
+                        // and only the value is kept.
+                        if ((split.Length > i + 1) && (isOperator(split[i + 1])))
+                        {
+                            i++;
+                            pstate = ParseState.SourcePort;
                         }
 
                     }
@@ -438,6 +440,11 @@ namespace WallParse.DatabaseObjects
                         strDestination = adder + split[i];
                         pstate = ParseState.Active;
 
+                        if ((split.Length > i + 1) && (isIP(split[i + 1])))
+                        {
+                            i++;
+                            strDestination = strDestination + "/" + split[i];
+                        }
                         if (split.Length > i + 1)
                         {
                             if (isOperator(split[i+1]))
@@ -449,11 +456,6 @@ namespace WallParse.DatabaseObjects
                             {
                                 pstate = ParseState.DestinationPort;
                                 //not increasing i because that means we have two port tags and we need to parse the second one
-                            }
-                            else if (isIP(split[i + 1]))
-                            {
-                                i++;
-                                strDestination = strDestination + "/" + split[i];
                             }
                         }
                          
