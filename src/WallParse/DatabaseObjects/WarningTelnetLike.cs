@@ -18,6 +18,8 @@ namespace WallParse.DatabaseObjects {
                 return true;
             if (strProtocol == "tcp-udp")
                 return true;
+            if (fwProvider == null)
+                return false;
             IEnumerable<FWObject> fwosProtocolObjects = fwProvider.getAllProtocolObjectsByName(strProtocol);
             foreach (FWObject fwo in fwosProtocolObjects)
             {
