@@ -44,6 +44,13 @@ namespace WallParse.Tests
             Assert.Equal(new object[] { "outside_access_in", "extended", "Permit", "tcp", "#admins", "1024", 1024, "10.0.0.2", "22", 22, true, "Inactive" },
                 new object[] { asa.strInterface, asa.strTypename, asa.strAction, asa.strProtocol, asa.strSource, asa.strSourcePort, asa.iSourcePort, asa.strDestination, asa.strDestinationPort, asa.iDestinationPort, asa.bLog, asa.strStatus });
 
+            ACLRule hostToNet = new ACLRule();
+            hostToNet.parse("access-list L extended permit tcp host 10.0.0.1 10.1.0.0 255.255.0.0 eq 22");
+            Assert.Equal(new[] { "10.0.0.1", "10.1.0.0/255.255.0.0", "22" }, new[] { hostToNet.strSource, hostToNet.strDestination, hostToNet.strDestinationPort });
+            ACLRule netWithPort = new ACLRule();
+            netWithPort.parse("access-list L extended permit tcp 10.0.0.0 255.255.255.0 eq 1024 any");
+            Assert.Equal(new[] { "10.0.0.0/255.255.255.0", "1024", "any" }, new[] { netWithPort.strSource, netWithPort.strSourcePort, netWithPort.strDestination });
+
             ACLRule[] ios = Load("version 15.1", "ip access-list extended VTY", " permit tcp 10.0.0.0 0.0.0.255 host 10.0.0.5 eq 22", " deny tcp any any eq 23").A("VTY");
             Assert.Equal(new[] { "Permit", "VTY", "10.0.0.0/0.0.0.255", "10.0.0.5", "22" }, new[] { ios[0].strAction, ios[0].strInterface, ios[0].strSource, ios[0].strDestination, ios[0].strDestinationPort });
             Assert.Equal(new[] { "Deny", "VTY", "extended", "tcp", "any", "23" }, new[] { ios[1].strAction, ios[1].strInterface, ios[1].strTypename, ios[1].strProtocol, ios[1].strDestination, ios[1].strDestinationPort });
@@ -84,6 +91,12 @@ namespace WallParse.Tests
                 "access-list T extended permit tcp host 10.0.0.1 host 10.0.0.2 object-group ftp-data",
                 "access-list T extended permit object-group tcp-only host 10.0.0.1 host 10.0.0.2 eq telnet").A("T");
             Assert.Equal(new[] { "6", "", "6" }, rules.Select(x => x.getWarningLegends()));
+
+            ACLRule withoutProvider = new ACLRule();
+            withoutProvider.parse("access-list T extended permit udp any any eq 23");
+            withoutProvider.addWarningsToTest(new System.Collections.Generic.List<ACLWarning> { new WarningTelnetLike() });
+            withoutProvider.checkForWarnings();
+            Assert.Equal("", withoutProvider.getWarningLegends());
         }
 
         [Fact]
