@@ -11,15 +11,22 @@ namespace DataAccess
             options.ItemSeparator = Strings.StringTable.StringEntry453();
             options.DefaultText = Strings.StringTable.StringEntry454();
             helper.Open2();
-            // The table must exist before InsertObject writes the options row, so CreateTable runs
-            // first on the connection opened above.
-            helper.CreateTable(typeof(ExportOptions), Strings.StringTable.StringEntry455());
-            helper.InsertObject(Strings.StringTable.StringEntry455(), options, options.GetType());
-            Progress progress = new Progress();
-            progress.F(Strings.StringTable.StringEntry456());
-            progress.B();
-            ACLRule[] rules = progress.A(Strings.StringTable.StringEntry457());
-            Console.WriteLine(Strings.StringTable.StringEntry458() + rules.Length);
+            try
+            {
+                // The table must exist before InsertObject writes the options row, so CreateTable runs
+                // first on the connection opened above.
+                helper.CreateTable(typeof(ExportOptions), Strings.StringTable.StringEntry455());
+                helper.InsertObject(Strings.StringTable.StringEntry455(), options, options.GetType());
+                Progress progress = new Progress();
+                progress.F(Strings.StringTable.StringEntry456());
+                progress.B();
+                ACLRule[] rules = progress.A(Strings.StringTable.StringEntry457());
+                Console.WriteLine(Strings.StringTable.StringEntry458() + rules.Length);
+            }
+            finally
+            {
+                helper.Close2();
+            }
         }
     }
 }

@@ -93,6 +93,8 @@ namespace DataAccess
                 tmpStr = collection[strWhatValue];
                 tmpArr.Add(tmpStr);
             }
+            reader.Close();
+            mysqlCommand.Dispose();
 
             String[] strArray = new String[tmpArr.Count];
             tmpArr.CopyTo(0, strArray, 0, strArray.Length);
@@ -116,6 +118,8 @@ namespace DataAccess
                 tmpStr = collection[strWhatValue];
                 tmpArr.Add(tmpStr);
             }
+            reader.Close();
+            mysqlCommand.Dispose();
 
             String[] strArray = new String[tmpArr.Count];
             tmpArr.CopyTo(0, strArray, 0, strArray.Length);
@@ -178,6 +182,8 @@ namespace DataAccess
                 }
                 writeOut(fwrite, Strings.StringTable.StringEntry9());
             }
+            reader.Close();
+            mysqlCommand.Dispose();
             
 
 
