@@ -67,7 +67,7 @@ namespace WallParse.Tests
             SQLiteHelper helper = new SQLiteHelper();
             helper.OpenFile(strDb);
             helper.CreateTable(typeof(ACLWarningTable), "Warnings");
-            foreach (ACLRule rule in progress.A("L"))
+            foreach (ACLRule rule in progress.GetAccessListRules("L"))
             {
                 foreach (ACLWarning warning in rule.getWarnings())
                 {
@@ -115,7 +115,7 @@ namespace WallParse.Tests
             SQLiteHelper helper = new SQLiteHelper();
             helper.Open2();
             helper.CreateTable(typeof(ACLRule), "Rules");
-            helper.InsertObject("Rules", progress.A("X")[0], typeof(ACLRule));
+            helper.InsertObject("Rules", progress.GetAccessListRules("X")[0], typeof(ACLRule));
             Assert.Equal("Permit;10.0.0.1 10.1.0.0 255.255.0.0 10.2.0.1-10.2.0.9 10.3.0.1\r\n",
                 ReadExport(helper, "SELECT strAction, strSource FROM Rules", new ObjectTreeExpander(settings, progress).ExpandObjectReference));
             helper.Close2();

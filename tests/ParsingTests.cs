@@ -21,8 +21,8 @@ namespace WallParse.Tests
         static public Progress Load(params string[] lines)
         {
             Progress progress = new Progress();
-            progress.F(WriteConfig(lines));
-            progress.B();
+            progress.LoadFile(WriteConfig(lines));
+            progress.ParseConfig();
             return progress;
         }
 
@@ -51,7 +51,7 @@ namespace WallParse.Tests
             netWithPort.parse("access-list L extended permit tcp 10.0.0.0 255.255.255.0 eq 1024 any");
             Assert.Equal(new[] { "10.0.0.0/255.255.255.0", "1024", "any" }, new[] { netWithPort.strSource, netWithPort.strSourcePort, netWithPort.strDestination });
 
-            ACLRule[] ios = Load("version 15.1", "ip access-list extended VTY", " permit tcp 10.0.0.0 0.0.0.255 host 10.0.0.5 eq 22", " deny tcp any any eq 23").A("VTY");
+            ACLRule[] ios = Load("version 15.1", "ip access-list extended VTY", " permit tcp 10.0.0.0 0.0.0.255 host 10.0.0.5 eq 22", " deny tcp any any eq 23").GetAccessListRules("VTY");
             Assert.Equal(new[] { "Permit", "VTY", "10.0.0.0/0.0.0.255", "10.0.0.5", "22" }, new[] { ios[0].strAction, ios[0].strInterface, ios[0].strSource, ios[0].strDestination, ios[0].strDestinationPort });
             Assert.Equal(new[] { "Deny", "VTY", "extended", "tcp", "any", "23" }, new[] { ios[1].strAction, ios[1].strInterface, ios[1].strTypename, ios[1].strProtocol, ios[1].strDestination, ios[1].strDestinationPort });
 
@@ -71,10 +71,10 @@ namespace WallParse.Tests
                 "access-list L extended deny ip any any",
                 "access-list L extended permit ip any any inactive",
                 "access-list other extended permit ip any any");
-            ACLRule[] rules = progress.A("L");
+            ACLRule[] rules = progress.GetAccessListRules("L");
             Assert.Equal(new[] { "1, 2, 3, 4", "2, 3, 4, 5", "6", "", "" }, rules.Select(x => x.getWarningLegends()));
             Assert.Equal(new[] { "opened for the backup job", null }, new[] { rules[0].strRemark, rules[1].strRemark });
-            Assert.Empty(Load("hostname fw", "access-list L extended permit ip any any").A("L"));
+            Assert.Empty(Load("hostname fw", "access-list L extended permit ip any any").GetAccessListRules("L"));
         }
 
         [Fact]
@@ -89,7 +89,7 @@ namespace WallParse.Tests
                 " protocol-object tcp",
                 "access-list T extended permit tcp host 10.0.0.1 host 10.0.0.2 object-group admin",
                 "access-list T extended permit tcp host 10.0.0.1 host 10.0.0.2 object-group ftp-data",
-                "access-list T extended permit object-group tcp-only host 10.0.0.1 host 10.0.0.2 eq telnet").A("T");
+                "access-list T extended permit object-group tcp-only host 10.0.0.1 host 10.0.0.2 eq telnet").GetAccessListRules("T");
             Assert.Equal(new[] { "6", "", "6" }, rules.Select(x => x.getWarningLegends()));
 
             ACLRule withoutProvider = new ACLRule();
@@ -112,8 +112,8 @@ namespace WallParse.Tests
                 "access-list lab_in extended permit ip any any",
                 "access-group dmz_in in interface dmz",
                 "access-group lab_in in interface lab");
-            Assert.Equal("", progress.A("dmz_in")[0].getWarningLegends());
-            Assert.Equal("2, 3, 4, 5", progress.A("lab_in")[0].getWarningLegends());
+            Assert.Equal("", progress.GetAccessListRules("dmz_in")[0].getWarningLegends());
+            Assert.Equal("2, 3, 4, 5", progress.GetAccessListRules("lab_in")[0].getWarningLegends());
         }
     }
 }

@@ -7,8 +7,8 @@ using WallParse.DatabaseObjects;
 namespace DataAccess
 {
     /// <summary>
-    /// A loaded configuration: F reads the file, B parses its rules and objects and audits the
-    /// rules, A hands out the rules of one access list.
+    /// A loaded configuration: LoadFile reads the file, ParseConfig parses its rules and objects
+    /// and audits the rules, GetAccessListRules hands out the rules of one access list.
     /// </summary>
     public class Progress : IFWObjectProvider
     {
@@ -21,7 +21,7 @@ namespace DataAccess
 
         #region Loading
 
-        public void F(string strFilename)
+        public void LoadFile(string strFilename)
         {
             configType = FirewallTypeGuesser.getConfigType(strFilename);
             strLines = File.ReadAllLines(strFilename);
@@ -31,7 +31,7 @@ namespace DataAccess
         /// Header lines start a block (object, object-group, interface, IOS named list); the
         /// indented lines below fill it. Remarks go to the next rule of the file.
         /// </summary>
-        public void B()
+        public void ParseConfig()
         {
             if (configType != ConfigTypes.ConfigType.Cisco && configType != ConfigTypes.ConfigType.CiscoRouter)
             {
@@ -111,7 +111,7 @@ namespace DataAccess
                 else if (split[0] == "access-group" && split.Length > 4 && split[3] == "interface")
                 {
                     FWInterface fwInterface = lstInterfaces.Find(x => x.strName == split[4]);
-                    foreach (ACLRule boundRule in A(split[1]))
+                    foreach (ACLRule boundRule in GetAccessListRules(split[1]))
                     {
                         boundRule.fwInterface = fwInterface;
                     }
@@ -206,7 +206,7 @@ namespace DataAccess
         /// <summary>
         /// The rules of the access list strName, in file order.
         /// </summary>
-        public ACLRule[] A(string strName)
+        public ACLRule[] GetAccessListRules(string strName)
         {
             return lstRules.Where(x => x.strInterface == strName).ToArray();
         }

@@ -18,9 +18,9 @@ namespace DataAccess
                 helper.CreateTable(typeof(ExportOptions), Strings.StringTable.StringEntry455());
                 helper.InsertObject(Strings.StringTable.StringEntry455(), options, options.GetType());
                 Progress progress = new Progress();
-                progress.F(Strings.StringTable.StringEntry456());
-                progress.B();
-                ACLRule[] rules = progress.A(Strings.StringTable.StringEntry457());
+                progress.LoadFile(Strings.StringTable.StringEntry456());
+                progress.ParseConfig();
+                ACLRule[] rules = progress.GetAccessListRules(Strings.StringTable.StringEntry457());
                 Console.WriteLine(Strings.StringTable.StringEntry458() + rules.Length);
             }
             finally
