@@ -77,13 +77,13 @@ namespace WallParse.Tests
                     helper.InsertObject("Warnings", row, typeof(ACLWarningTable));
                 }
             }
-            helper.Close2();
+            helper.Close();
 
             helper.OpenFile(strDb);
             Assert.Equal(new[] { "2", "6", "3", "4", "5" }, helper.QueryColumnValues(null, "strWarningID", "SELECT strWarningID FROM Warnings" + SQLiteHelper.BuildWhereClause(null, "strAction", null), new[] { "Permit" }));
             Assert.Equal(new[] { "10.0.0.2" }, helper.QueryColumn(null, "strDestination", "SELECT strDestination FROM Warnings" + SQLiteHelper.BuildWhereClause("strWarningID", "strWarningID", "6")));
             Assert.Equal("3;10.0.0.1\r\n4;10.0.0.1\r\n", ReadExport(helper, "SELECT strWarningID, strSource FROM Warnings WHERE strSource = '10.0.0.1' AND strWarningID < '5'", null));
-            helper.Close2();
+            helper.Close();
         }
 
         [Fact]
@@ -113,12 +113,12 @@ namespace WallParse.Tests
             settings.IsDirty = true;
             Progress progress = ParsingTests.Load(strGroupConfig);
             SQLiteHelper helper = new SQLiteHelper();
-            helper.Open2();
+            helper.Open();
             helper.CreateTable(typeof(ACLRule), "Rules");
             helper.InsertObject("Rules", progress.GetAccessListRules("X")[0], typeof(ACLRule));
             Assert.Equal("Permit;10.0.0.1 10.1.0.0 255.255.0.0 10.2.0.1-10.2.0.9 10.3.0.1\r\n",
                 ReadExport(helper, "SELECT strAction, strSource FROM Rules", new ObjectTreeExpander(settings, progress).ExpandObjectReference));
-            helper.Close2();
+            helper.Close();
         }
     }
 }

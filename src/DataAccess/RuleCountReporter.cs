@@ -10,7 +10,7 @@ namespace DataAccess
             ExportOptions options = new ExportOptions();
             options.ItemSeparator = Strings.StringTable.StringEntry453();
             options.DefaultText = Strings.StringTable.StringEntry454();
-            helper.Open2();
+            helper.Open();
             try
             {
                 // The table must exist before InsertObject writes the options row, so CreateTable runs
@@ -25,7 +25,7 @@ namespace DataAccess
             }
             finally
             {
-                helper.Close2();
+                helper.Close();
             }
         }
     }

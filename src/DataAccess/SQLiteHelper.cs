@@ -13,20 +13,20 @@ using System.Collections.Specialized;
 namespace DataAccess
 {
     /// <summary>
-    /// Thin wrapper over one SQLite connection; open it with Open2 or OpenFile before any other
+    /// Thin wrapper over one SQLite connection; open it with Open or OpenFile before any other
     /// call.
     /// </summary>
     public class SQLiteHelper
     {
         private SQLiteConnection connection;
 
-        public void Open2()
+        public void Open()
         {
             connection = new SQLiteConnection(Strings.StringTable.StringEntry4());
             connection.Open();
         }
 
-        public void Close2()
+        public void Close()
         {
             connection.Close();
         }
@@ -69,7 +69,7 @@ namespace DataAccess
                  string[] strParams
              )
         {
-            SQLiteCommand mysqlCommand = new SQLiteCommand(strSQLString, connection);
+            SQLiteCommand sqliteCommand = new SQLiteCommand(strSQLString, connection);
 
             for (int i = 0; i < strParams.Length; i++)
             {
@@ -77,10 +77,10 @@ namespace DataAccess
                 {
                     String strParamName = Strings.StringTable.StringEntry8() + (i + 1);
                     SQLiteParameter myParam = new SQLiteParameter(strParamName, strParams[i]);
-                    mysqlCommand.Parameters.Add(myParam);
+                    sqliteCommand.Parameters.Add(myParam);
                 }
             }
-            SQLiteDataReader reader = mysqlCommand.ExecuteReader();
+            SQLiteDataReader reader = sqliteCommand.ExecuteReader();
 
             ArrayList tmpArr = new ArrayList();
             String tmpStr;
@@ -94,7 +94,7 @@ namespace DataAccess
                 tmpArr.Add(tmpStr);
             }
             reader.Close();
-            mysqlCommand.Dispose();
+            sqliteCommand.Dispose();
 
             String[] strArray = new String[tmpArr.Count];
             tmpArr.CopyTo(0, strArray, 0, strArray.Length);
@@ -106,8 +106,8 @@ namespace DataAccess
 
         public string[] QueryColumn(string strWhatName, string strWhatValue, string strSQLString)
         {
-            SQLiteCommand mysqlCommand = new SQLiteCommand(strSQLString, connection);
-            SQLiteDataReader reader = mysqlCommand.ExecuteReader();
+            SQLiteCommand sqliteCommand = new SQLiteCommand(strSQLString, connection);
+            SQLiteDataReader reader = sqliteCommand.ExecuteReader();
             ArrayList tmpArr = new ArrayList();
             String tmpStr;
             NameValueCollection collection;
@@ -119,7 +119,7 @@ namespace DataAccess
                 tmpArr.Add(tmpStr);
             }
             reader.Close();
-            mysqlCommand.Dispose();
+            sqliteCommand.Dispose();
 
             String[] strArray = new String[tmpArr.Count];
             tmpArr.CopyTo(0, strArray, 0, strArray.Length);
@@ -158,8 +158,8 @@ namespace DataAccess
         public void ExportTable(string
             strSQLString, StreamWriter fwrite, string strCSVDelimiter, CALLBACK_transformColumn callback)
         {
-            SQLiteCommand mysqlCommand = new SQLiteCommand(strSQLString, connection);
-            SQLiteDataReader reader = mysqlCommand.ExecuteReader();
+            SQLiteCommand sqliteCommand = new SQLiteCommand(strSQLString, connection);
+            SQLiteDataReader reader = sqliteCommand.ExecuteReader();
 
             while (reader.Read())
             {
@@ -183,7 +183,7 @@ namespace DataAccess
                 writeOut(fwrite, Strings.StringTable.StringEntry9());
             }
             reader.Close();
-            mysqlCommand.Dispose();
+            sqliteCommand.Dispose();
             
 
 
@@ -215,17 +215,17 @@ namespace DataAccess
                 }
             }
 
-            SQLiteCommand mysqlCommand = new SQLiteCommand(strInsert, connection);
+            SQLiteCommand sqliteCommand = new SQLiteCommand(strInsert, connection);
 
             for (int i = 0; i < varArray.Length; i++)
             {
                 FieldInfo var = type.GetField(varArray[i].Name);
                 Object value = var.GetValue(obj);
-                mysqlCommand.Parameters.Add(new SQLiteParameter(Strings.StringTable.StringEntry14() + varArray[i].Name, value));
+                sqliteCommand.Parameters.Add(new SQLiteParameter(Strings.StringTable.StringEntry14() + varArray[i].Name, value));
 
             }
 
-            mysqlCommand.ExecuteNonQuery();
+            sqliteCommand.ExecuteNonQuery();
         }
 
 
@@ -299,8 +299,8 @@ namespace DataAccess
 
         private void executeSQLNonQuery(string strSQL)
         {
-            SQLiteCommand mysqlCommand = new SQLiteCommand(strSQL, connection);
-            mysqlCommand.ExecuteNonQuery();
+            SQLiteCommand sqliteCommand = new SQLiteCommand(strSQL, connection);
+            sqliteCommand.ExecuteNonQuery();
         }
 
 
