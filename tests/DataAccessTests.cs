@@ -99,7 +99,7 @@ namespace WallParse.Tests
         public void ExpandsObjectReferencesOfALoadedConfiguration()
         {
             DatabaseSettings settings = new DatabaseSettings();
-            settings.IsDirty = true;
+            settings.ExpandObjectReferences = true;
             ObjectTreeExpander expander = new ObjectTreeExpander(settings, ParsingTests.Load(strGroupConfig));
             Assert.Equal("10.0.0.1 10.1.0.0 255.255.0.0 10.2.0.1-10.2.0.9 10.3.0.1", expander.ExpandObjectReference(0, "#all"));
             Assert.Equal("#unknown", expander.ExpandObjectReference(0, "#unknown"));
@@ -110,7 +110,7 @@ namespace WallParse.Tests
         public void ExportWithTheExpanderWritesTheExpandedCell()
         {
             DatabaseSettings settings = new DatabaseSettings();
-            settings.IsDirty = true;
+            settings.ExpandObjectReferences = true;
             Progress progress = ParsingTests.Load(strGroupConfig);
             SQLiteHelper helper = new SQLiteHelper();
             helper.Open();

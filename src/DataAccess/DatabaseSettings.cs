@@ -9,13 +9,13 @@ namespace DataAccess
     public class DatabaseSettings
     {
         public string PrimaryTableName = Strings.StringTable.StringEntry0();
-        public string SecondaryTableName = Strings.StringTable.StringEntry1();
-        public string TertiaryTableName = Strings.StringTable.StringEntry2();
+        public string ItemSeparator = Strings.StringTable.StringEntry1();
+        public string RangeMarker = Strings.StringTable.StringEntry2();
         public List<string> ColumnNames = new List<string>();
         public string IdColumnName = Strings.StringTable.StringEntry3();
         public string KeyColumnName = Strings.StringTable.StringEntry3();
 
-        public bool IsDirty = false;
+        public bool ExpandObjectReferences = false;
         public bool EnableLogging = true;
         public bool IsQuoted = false;
         public bool IsNullable = false;

@@ -26,11 +26,11 @@ namespace DataAccess
                 strToAdd.Add(fwobj.strIP);
             if (fwobj.strIPRangeStart != null && fwobj.strIP != fwobj.strIPRangeStart)
                 strToAdd.Add(fwobj.strIPRangeStart);
-            // TertiaryTableName goes before the range end as a marker. ExpandObjectReference puts
-            // no separator on either side of it.
+            // RangeMarker goes before the range end. ExpandObjectReference puts no separator on
+            // either side of it.
             if (fwobj.strIPRangeEnd != null)
             {
-                strToAdd.Add(appSettings.TertiaryTableName);
+                strToAdd.Add(appSettings.RangeMarker);
                 strToAdd.Add(fwobj.strIPRangeEnd);
             }
             if (fwobj.strMask != null)
@@ -40,7 +40,7 @@ namespace DataAccess
             if (fwobj.bIsPortRange)
                 strToAdd.Add(fwobj.iStartRange.ToString());
             if (fwobj.bIsPortRange)
-                strToAdd.Add(appSettings.TertiaryTableName);
+                strToAdd.Add(appSettings.RangeMarker);
             if (fwobj.bIsPortRange)
                 strToAdd.Add(fwobj.iEndRange.ToString());
             if (fwobj.strProtocol != null)
@@ -51,12 +51,12 @@ namespace DataAccess
                     recursivelyAppendObjectTree(ref counter, strColumnValue, strToAdd, fwo[i]);
         }
         /// <summary>
-        /// Expands only when the settings are dirty and val starts with the StringEntry142 prefix.
-        /// Otherwise, or when no object yields any item, val is returned unchanged.
+        /// Expands only when ExpandObjectReferences is set and val starts with the StringEntry142
+        /// prefix. Otherwise, or when no object yields any item, val is returned unchanged.
         /// </summary>
         public string ExpandObjectReference(int index, string val)
         {
-            if (appSettings.IsDirty && val != null && val.IndexOf(Strings.StringTable.StringEntry142()) == 0)
+            if (appSettings.ExpandObjectReferences && val != null && val.IndexOf(Strings.StringTable.StringEntry142()) == 0)
             {
                 IEnumerable<FWObject> fwoQuery = ruleset.getAllObjectsByName(val);
                 StringBuilder sb = new StringBuilder();
@@ -64,13 +64,13 @@ namespace DataAccess
                 int counter = 0;
                 foreach (FWObject fwo in fwoQuery)
                     recursivelyAppendObjectTree(ref counter, val, lstStr, fwo);
-                // SecondaryTableName separates items, except next to the range marker.
+                // ItemSeparator separates items, except next to the range marker.
                 for (int i = 0; i < lstStr.Count; i++)
                 {
                     sb.Append(lstStr[i]);
                     //if not last element
-                    if (i + 1 < lstStr.Count && lstStr[i] != appSettings.TertiaryTableName && lstStr[i + 1] != appSettings.TertiaryTableName)
-                        sb.Append(appSettings.SecondaryTableName);
+                    if (i + 1 < lstStr.Count && lstStr[i] != appSettings.RangeMarker && lstStr[i + 1] != appSettings.RangeMarker)
+                        sb.Append(appSettings.ItemSeparator);
                 }
                 if (lstStr.Count < 1)
                     sb.Append(val);
