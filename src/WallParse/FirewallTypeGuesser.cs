@@ -13,7 +13,7 @@ namespace WallParse
         /// </summary>
         public static DataAccess.ConfigTypes.ConfigType getConfigType (string strFilename)
         {
-            bool m_bCouldBeRouter = false;
+            bool bCouldBeRouter = false;
 
             string[] allLines = File.ReadAllLines(strFilename);
 
@@ -32,11 +32,11 @@ namespace WallParse
 
                 if (allLines[i].IndexOf(Strings.StringTable.StringEntry65()) == 0)
                 {
-                    m_bCouldBeRouter = true;
+                    bCouldBeRouter = true;
                 }
             }
 
-            if (m_bCouldBeRouter)
+            if (bCouldBeRouter)
             {
                 return DataAccess.ConfigTypes.ConfigType.CiscoRouter;
             }
