@@ -71,11 +71,11 @@ namespace WallParse.DatabaseObjects
         #region Port Changes
 
         /// <summary>
-        /// "any" and -1 are the defaults kept when the rule names no port.
+        /// "any" and ANY are the defaults kept when the rule names no port.
         /// </summary>
         public string strSourcePort = "any";
-        public int iSourcePort = -1;
-        public int iDestinationPort = -1;
+        public int iSourcePort = ANY;
+        public int iDestinationPort = ANY;
         public string strDestinationPort = "any";
         /// <summary>
         /// Cleared for icmp rules, which carry no ports.
@@ -411,7 +411,7 @@ namespace WallParse.DatabaseObjects
                         {
                             try
                             {
-                                // Non-numeric port names keep iSourcePort at -1 and survive only
+                                // Non-numeric port names keep iSourcePort at ANY and survive only
                                 // in strSourcePort.
                                 iSourcePort = Convert.ToInt32(split[i]);
                             }
