@@ -11,10 +11,8 @@ namespace WallParse.DatabaseObjects {
         public override bool parseACL(ACLRule rule) {
             if (string.Compare(rule.strStatus, "inactive", true) == 0)
                 return false;
-            {
-                if ((rule.strDestination == null || ACLWarning.isAny(rule.strDestination)))
-                    return true;
-            }
+            if ((rule.strDestination == null || ACLWarning.isAny(rule.strDestination)))
+                return true;
             return false;
         }
 

@@ -13,14 +13,12 @@ namespace WallParse.DatabaseObjects {
         public override bool parseACL(ACLRule rule) {
             if (string.Compare(rule.strStatus, "inactive", true) == 0)
                 return false;
+            if ((rule.strDestinationPort == null || ACLWarning.isAny(rule.strDestinationPort)))
             {
-                if ((rule.strDestinationPort == null || ACLWarning.isAny(rule.strDestinationPort)))
-                {
-                    if (rule.strProtocol == "tcp" || rule.strProtocol == "ip" || rule.strProtocol == "udp")
-                        return true;
-                    if (rule.strProtocol != null && rule.strProtocol.IndexOf('#') == 0)
-                        return true;
-                }
+                if (rule.strProtocol == "tcp" || rule.strProtocol == "ip" || rule.strProtocol == "udp")
+                    return true;
+                if (rule.strProtocol != null && rule.strProtocol.IndexOf('#') == 0)
+                    return true;
             }
             return false;
         }

@@ -7,12 +7,10 @@ namespace WallParse.DatabaseObjects {
         public override bool parseACL(ACLRule rule) {
             if (string.Compare(rule.strStatus, "inactive", true) == 0)
                 return false;
-            {
-                // A missing source is treated as ANY. Inactive rules are skipped before this
-                // check, with the status compared case-insensitively.
-                if ((rule.strSource == null || ACLWarning.isAny(rule.strSource)))
-                    return true;
-            }
+            // A missing source is treated as ANY. Inactive rules are skipped before this
+            // check, with the status compared case-insensitively.
+            if ((rule.strSource == null || ACLWarning.isAny(rule.strSource)))
+                return true;
             return false;
         }
 
