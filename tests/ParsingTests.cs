@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DataAccess;
@@ -94,7 +95,7 @@ namespace WallParse.Tests
 
             ACLRule withoutProvider = new ACLRule();
             withoutProvider.parse("access-list T extended permit udp any any eq 23");
-            withoutProvider.addWarningsToTest(new System.Collections.Generic.List<ACLWarning> { new WarningTelnetLike() });
+            withoutProvider.addWarningsToTest(new List<ACLWarning> { new WarningTelnetLike() });
             withoutProvider.checkForWarnings();
             Assert.Equal("", withoutProvider.getWarningLegends());
         }

@@ -13,8 +13,8 @@ namespace DataAccess
             helper.Open();
             try
             {
-                // The table must exist before InsertObject writes the options row, so CreateTable runs
-                // first on the connection opened above.
+                // The table must exist before InsertObject writes the options row, so CreateTable
+                // runs first on the connection opened above.
                 helper.CreateTable(typeof(ExportOptions), Strings.StringTable.StringEntry455());
                 helper.InsertObject(Strings.StringTable.StringEntry455(), options, options.GetType());
                 Progress progress = new Progress();
